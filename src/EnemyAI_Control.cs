@@ -80,7 +80,7 @@ public class EnemyAI_Control : MonoBehaviour {
             // Matches a civilian or follower, meaning its Player or Enemy controller is absent or
             // disabled.
             if (o.transform.GetComponent<Pedestrian_Control>() != null && (o.transform.GetComponent<Player_Control>() == null || o.transform.GetComponent<Player_Control>().enabled == false) && (o.transform.GetComponent<EnemyAI_Control>() == null || o.transform.GetComponent<EnemyAI_Control>().enabled == false)) {
-                if (o.transform.GetComponent<Pedestrian_Control>().characterType == CharacterType.Civilian) {
+                if (o.transform.GetComponent<Pedestrian_Control>().characterType == CharacterType.PEDESTRIAN) {
                     Pedestrian_Control cs = o.transform.GetComponent<Pedestrian_Control>();
                     cs.SetFollow(cs, EnemyMaterial, characterType, lead_Transform);
                     GoManager._instance.CerateCharacterEffect(o.transform);
