@@ -62,6 +62,10 @@ public class ADManager : MonoBehaviour
         if (_instance == null)
         {
             _instance = this;
+            if (cleanData)
+            {
+                PlayerPrefs.DeleteAll();
+            }
         }
         else
         {
@@ -158,14 +162,14 @@ public class ADManager : MonoBehaviour
         }
 
 
-        // Automatic interstitials run only in the overseas build, every 60 seconds, and still obey
-        // the interval check in showInsert.
+        // Automatic interstitials run only in the overseas build, every hasInsert_Seconds_time
+        // seconds, and still obey the interval check in showInsert.
         if (!isGuoNei)                     //非国内的话能开启自动弹广告，开始计时器
         {
             if (hasInsert_Seconds)
             {
                 insertcount += Time.unscaledDeltaTime;
-                if (insertcount >= inserttime)
+                if (insertcount >= hasInsert_Seconds_time)
                 {
                     insertcount = 0;
 
@@ -173,10 +177,9 @@ public class ADManager : MonoBehaviour
                 }
             }
         }
-        // Keys are copied so entries can be removed while looping; a removal lowers times.Count,
-        // so the last queued callback can wait one extra frame.
+        // Keys are copied so entries can be removed while looping; the loop runs over the copy.
         List<System.Action> list = new List<System.Action>( times.Keys);
-        for (int i = 0; i < times.Count; i++) {
+        for (int i = 0; i < list.Count; i++) {
             
                 System.Action acb = list[i];
                 float time = times[list[i]];

@@ -47,12 +47,12 @@ public class AndroidMainfestScript
 
 
     /// <summary>
-    /// Paths use backslashes and the working directory, so they assume the project root as current
-    /// directory on Windows.
+    /// Paths start from the working directory, so they assume the project root as current
+    /// directory.
     /// </summary>
-    string fpath = Environment.CurrentDirectory + "\\Assets\\Plugins\\Android\\AndroidManifest.xml";
+    string fpath = Path.Combine(Environment.CurrentDirectory, "Assets", "Plugins", "Android", "AndroidManifest.xml");
 
-    string fpath1 = Environment.CurrentDirectory + "\\ProjectSettings\\ProjectSettings.asset";
+    string fpath1 = Path.Combine(Environment.CurrentDirectory, "ProjectSettings", "ProjectSettings.asset");
 
     public static AndroidMainfestScript getInstance()
     {

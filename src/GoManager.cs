@@ -119,6 +119,7 @@ public class GoManager : MonoBehaviour
             Invoke("InitCeratePedestrian", delayedTime);
             delayedTime += 4;
         }
+        StartCoroutine(DelayCeratePedestrian());
 
         CreateEnemys();
     }
@@ -452,10 +453,12 @@ public class GoManager : MonoBehaviour
     /// </summary>
     public void ShowBanner()
     {
+        ADManager._instance.showBanner();
     }
 
     public void ShowInertAd(int num)
     {
+        ADManager._instance.showInsert();
     }
 
     public void DelayedShowBanner(string str)
