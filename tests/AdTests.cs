@@ -147,7 +147,9 @@ public class AdTests : GameTest
         Do("ADManager onPaySuccess", "ADManager onPaySuccess");
         Assert.Equal(1, PlayerPrefs.GetInt("gooditme"));
         Assert.Equal("1", TextAt("Canvas/GoodNum"));
-        Do("ADManager onOrderSuccess 2", "ADManager onOrderSuccess 3");
+        Do("ADManager onOrderSuccess 2");
+        Assert.Equal("2", TextAt("Canvas/GoodNum"));
+        Do("ADManager onOrderSuccess 3");
         Assert.Equal("2", TextAt("Canvas/GoodNum"));
     }
 
