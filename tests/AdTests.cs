@@ -30,7 +30,7 @@ public class AdTests : GameTest
         Assert.Same(kept, ADManager._instance);
         Assert.Single(Engine.Roots(), root => root.name == "ADManager");
 
-        OpenVariant("Demo", Chinese);
+        OpenDemo(Chinese);
         Assert.Equal(0, ADManager._instance.ggtype);
         Assert.True(Shown("ADManager/Canvas/Image"));
         Do("wait 2.9");
@@ -39,7 +39,7 @@ public class AdTests : GameTest
         Assert.False(Shown("ADManager/Canvas/Image"));
 
         PlayerPrefs.SetInt("gooditme", 5);
-        OpenVariant("Demo", () => GameObject.Find("ADManager").GetComponent<ADManager>().cleanData = true);
+        OpenDemo(() => GameObject.Find("ADManager").GetComponent<ADManager>().cleanData = true);
         Assert.Equal("0", TextAt("Canvas/GoodNum"));
     }
 
@@ -89,7 +89,7 @@ public class AdTests : GameTest
         Assert.Equal(new[] { "show 7", "failed 7", "close 7", "complete 7" }, calls.seen);
         Assert.Contains(".androidToast(No advertising for the time being)", Log);
 
-        OpenVariant("Demo", Chinese);
+        OpenDemo(Chinese);
         Do("Canvas showVideo", "ADManager onVideoClose");
         Assert.Equal("2", TextAt("Canvas/GoodNum"));
         Assert.Contains(".androidToast(成功获得奖励)", Log);

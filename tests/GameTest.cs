@@ -53,14 +53,14 @@ public abstract class GameTest : IDisposable
 
     protected void Open(string scene = "MainScene") => Host.Open(scene);
 
-    // Opens a scene as the host lays it out, with changes to its objects' inspector values.
-    protected void OpenVariant(string scene, Action change)
+    // Opens the Demo scene as the host lays it out, with changes to its objects' inspector values.
+    protected void OpenDemo(Action change)
     {
-        Host.Open(scene);
+        Host.Open("Demo");
         Engine.Reset();
         Engine.RegisterScene("Variant", () =>
         {
-            (scene == "Demo" ? (Action)Scenes.DemoScene : Scenes.MainScene)();
+            Scenes.DemoScene();
             change();
         });
         Engine.LoadScene("Variant");
