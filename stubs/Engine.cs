@@ -27,7 +27,7 @@ namespace UnityEngine
         private static readonly Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
         private static string pendingScene;
         internal static int suspend;
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal sealed class Timer
         {

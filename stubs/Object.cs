@@ -53,7 +53,6 @@ namespace UnityEngine
             return (T)map[original];
         }
 
-        public override string ToString() { return name; }
     }
 
     public sealed class GameObject : Object
@@ -63,8 +62,6 @@ namespace UnityEngine
         internal bool isAsset;
         public string tag = "Untagged";
         public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -211,7 +208,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return _parent; } set { SetParent(value); } }
+        public Transform parent { get { return _parent; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 

@@ -105,7 +105,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
         public Transform transform { get { return collider.transform; } }
     }
 
@@ -122,7 +121,7 @@ namespace UnityEngine
                 float distance = Entry(c.bounds, origin, d);
                 if (distance >= 0 && distance <= maxDistance && (!found || distance < hitInfo.distance))
                 {
-                    hitInfo = new RaycastHit { collider = c, distance = distance, point = origin + d * distance };
+                    hitInfo = new RaycastHit { collider = c, distance = distance };
                     found = true;
                 }
             }

@@ -18,10 +18,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public static class Input
@@ -90,7 +87,6 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
     }
 
@@ -164,11 +160,10 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer { }
 
+    /// <summary>Plays nothing.</summary>
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, int> integers = new Dictionary<string, int>();
-
-        public void SetInteger(string name, int value) { integers[name] = value; }
+        public void SetInteger(string name, int value) { }
     }
 
     public class AudioSource : Behaviour
