@@ -79,6 +79,7 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             foreach (GameObject go in scene.ToList()) DestroyNow(go);
+            Purge();
             suspend++;
             try { builders[name](); }
             finally { suspend--; }
@@ -229,6 +230,7 @@ namespace UnityEngine
             if (due.Count == 0) return;
             doomed.RemoveAll(d => Time.time + 1e-4f >= d.Value);
             foreach (var d in due) DestroyNow(d.Key);
+            Purge();
         }
 
         internal static void DestroyNow(Object obj)
@@ -250,6 +252,11 @@ namespace UnityEngine
                 c.destroyed = true;
             }
             else obj.destroyed = true;
+        }
+
+        // Drops destroyed objects from the registries, once after each batch of destroys.
+        private static void Purge()
+        {
             behaviours.RemoveAll(b => b.destroyed);
             colliders.RemoveAll(c => c.destroyed);
             cameras.RemoveAll(c => c.destroyed);
