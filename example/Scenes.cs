@@ -254,6 +254,8 @@ public static class Scenes
         {
             Pedestrian_Control child = Character("PlayerChild");
             child.tag = "Player";
+            // The player's members' layer in a round (the player's 10 + 1), as the prefab has it.
+            child.gameObject.layer = 11;
             child.transform.SetParent(group.transform, false);
             child.transform.localPosition = Quaternion.Euler(0, 36 * i, 0) * new Vector3(0, 0, -2.5f);
         }

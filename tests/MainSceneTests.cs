@@ -154,6 +154,9 @@ public class MainSceneTests : GameTest
         Assert.Equal("11", TextAt("Player/Canvas/takeCount"));
         Assert.Equal(10, At("Followers/Players").transform.childCount);
         Assert.False(Shown("Canvas/StartPanel/AdControls/AdButton"));
+        // They walk with the player's recruits as one team.
+        Do("Canvas/StartPanel OnStartGameButton", "wait 4");
+        Assert.Equal(0, Count("Error:"));
     }
 
     [Fact]
