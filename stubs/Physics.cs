@@ -158,22 +158,31 @@ namespace UnityEngine
         {
             var found = new List<Collider>();
             queries++;
+            foreach (long key in Keys(b, margin))
+            {
+                if (!cells.TryGetValue(key, out List<Collider> cell)) continue;
+                foreach (Collider c in cell)
+                {
+                    if (c.query == queries) continue;
+                    c.query = queries;
+                    found.Add(c);
+                }
+            }
+            return found;
+        }
+
+        // The keys of the cells that the bounds, widened by the margin, lie in.
+        private static IEnumerable<long> Keys(Bounds b, float margin)
+        {
             int x0 = (int)Math.Floor((b.min.x - margin) / Cell), x1 = (int)Math.Floor((b.max.x + margin) / Cell);
             int z0 = (int)Math.Floor((b.min.z - margin) / Cell), z1 = (int)Math.Floor((b.max.z + margin) / Cell);
             for (int x = x0; x <= x1; x++)
             {
                 for (int z = z0; z <= z1; z++)
                 {
-                    if (!cells.TryGetValue(((long)x << 32) ^ (uint)z, out List<Collider> cell)) continue;
-                    foreach (Collider c in cell)
-                    {
-                        if (c.query == queries) continue;
-                        c.query = queries;
-                        found.Add(c);
-                    }
+                    yield return ((long)x << 32) ^ (uint)z;
                 }
             }
-            return found;
         }
 
         /// <summary>Each trigger sends OnTriggerStay for every collider that it overlaps, and
@@ -185,15 +194,10 @@ namespace UnityEngine
             foreach (Collider c in all)
             {
                 if (!c.Refresh()) continue;
-                Bounds b = c.cached;
-                for (int x = (int)Math.Floor(b.min.x / Cell); x <= (int)Math.Floor(b.max.x / Cell); x++)
+                foreach (long key in Keys(c.cached, 0))
                 {
-                    for (int z = (int)Math.Floor(b.min.z / Cell); z <= (int)Math.Floor(b.max.z / Cell); z++)
-                    {
-                        long key = ((long)x << 32) ^ (uint)z;
-                        if (!cells.TryGetValue(key, out List<Collider> cell)) cells[key] = cell = new List<Collider>();
-                        cell.Add(c);
-                    }
+                    if (!cells.TryGetValue(key, out List<Collider> cell)) cells[key] = cell = new List<Collider>();
+                    cell.Add(c);
                 }
             }
             foreach (Collider t in all)
