@@ -133,8 +133,8 @@ public class ADManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Queues a callback to run once after the given seconds; adding the same delegate again throws
-    /// because it is a dictionary key.
+    /// Queues a callback to run once after the given seconds; adding a delegate that is still waiting
+    /// throws because it is a dictionary key.
     /// </summary>
     public void setTimeOut(System.Action acb, float time)
     {
@@ -185,8 +185,9 @@ public class ADManager : MonoBehaviour
                 float time = times[list[i]];
             times[acb] = times[acb] - Time.unscaledDeltaTime;
             if (times[list[i]] <= 0) {
-                list[i].Invoke();
+                // Removed before it runs, so the callback may queue itself again.
                 times.Remove(list[i]);
+                list[i].Invoke();
             }
         }
     }
@@ -297,9 +298,9 @@ public class ADManager : MonoBehaviour
     private int ADIndex;
     public void showVideo(ADCallback adc, int index)
     {
-        // Clears the lambda callback so completion goes to the ADCallback; falsecb stays from any
-        // earlier call.
+        // Clears the lambda callbacks so completion, failure and close go to the ADCallback alone.
         action = null;
+        falsecb = null;
         
         print("==showVideo==");
         ADIndex = index;
@@ -351,6 +352,7 @@ public class ADManager : MonoBehaviour
     {
         action = action1;
         this.falsecb = falsecb;
+        adcallback = null;
         if (ggtype == 0)
         {
             onVideoComplete();

@@ -88,6 +88,11 @@ public class AdTests : GameTest
         Do("ADManager onVideoShow", "ADManager onVideoFailed", "ADManager onVideoClose", "ADManager onVideoComplete");
         Assert.Equal(new[] { "show 7", "failed 7", "close 7", "complete 7" }, calls.seen);
         Assert.Contains(".androidToast(No advertising for the time being)", Log);
+        ADManager._instance.showVideo(() => { }, () => calls.seen.Add("lambda failed"));
+        Do("ADManager onVideoFailed");
+        ADManager._instance.showVideo(calls, 8);
+        Do("ADManager onVideoClose");
+        Assert.Equal(new[] { "lambda failed", "close 8" }, calls.seen.Skip(4));
 
         OpenDemo(Chinese);
         Do("Canvas showVideo", "ADManager onVideoClose");
@@ -135,6 +140,21 @@ public class AdTests : GameTest
         Assert.Equal(2, ran.Count);
         Frames(30);
         Assert.Equal(2, ran.Count);
+
+        System.Action again = null;
+        again = () =>
+        {
+            ran.Add("again");
+            if (ran.Count == 3)
+            {
+                ad.setTimeOut(again, 0.5f);
+            }
+        };
+        ad.setTimeOut(again, 0.5f);
+        Frames(20);
+        Assert.Equal(3, ran.Count);
+        Frames(20);
+        Assert.Equal(4, ran.Count);
     }
 
     [Fact]
