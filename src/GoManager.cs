@@ -419,11 +419,18 @@ public class GoManager : MonoBehaviour
             string jsonStr = sr.ReadToEnd();
             sr.Close();
 
-            // A malformed file throws here and the stored values are left unchanged. A missing
-            // file keeps the defaults in AllManager.
-            Save save = JsonMapper.ToObject<Save>(jsonStr);
-            SetSaveData(save);
-            print("读取成功");
+            // A malformed, truncated or empty file is reported and, like a missing file, keeps the
+            // defaults in AllManager.
+            try
+            {
+                Save save = JsonMapper.ToObject<Save>(jsonStr);
+                SetSaveData(save);
+                print("读取成功");
+            }
+            catch (System.Exception e)
+            {
+                print("读取失败：" + e.Message);
+            }
         }
         else
         {

@@ -19,6 +19,17 @@ public class MainSceneTests : GameTest
         Restart();
         Open();
         Assert.Equal("Zed", AllManager.playerName);
+
+        foreach (string broken in new[] { "{\"save_playerName\":\"Bo", "" })
+        {
+            Restart();
+            File.WriteAllText(SaveFile, broken);
+            Open();
+            Assert.Equal("我", At<InputField>(Name).text);
+            Assert.NotEmpty(GoManager._instance.mayPointList);
+            Assert.Equal("我", Saved.save_playerName);
+        }
+        Assert.DoesNotContain("Error:", Log);
     }
 
     [Fact]
