@@ -173,7 +173,7 @@ public class AndroidMainfestScript
                             // includes the key if it contains the same text.
                             lines[i] = lines[i].Replace(strs[1], rpconent);
                         }
-                        else if (lines[i] != string.Empty)
+                        else if (lines[i] != string.Empty && !bjStr.Equals("    Android:"))
                         {
                             lines[i] = lines[i].Replace(strs[1], rpconent);
                         }

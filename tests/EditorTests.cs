@@ -23,7 +23,7 @@ public class EditorTests
             "<meta-data android:name=\"Package_Name\" android:value=\"old.pkg\"/>",
             "<meta-data android:name=\"UMENG_APPKEY\" android:value=\"oldkey\"/>"
         });
-        File.WriteAllLines(settings, new[] { "  companyName: OldCo", "  productName: OldGame", "  applicationIdentifier:", "    Android: old.pkg", "  bundleVersion: 3.2", "  AndroidBundleVersionCode: 7" });
+        File.WriteAllLines(settings, new[] { "  companyName: OldCo", "  productName: OldGame", "  applicationIdentifier:", "    Android: old.pkg", "  scriptingBackend:", "    Android: 1", "  bundleVersion: 3.2", "  AndroidBundleVersionCode: 7" });
         string cwd = Environment.CurrentDirectory;
         Environment.CurrentDirectory = dir;
         try
@@ -40,7 +40,7 @@ public class EditorTests
             "<meta-data android:name=\"Package_Name\" android:value=\"com.ttt.ttt\"/>",
             "<meta-data android:name=\"UMENG_APPKEY\" android:value=\"aaaaaaaaaaa\"/>"
         }, File.ReadAllLines(manifest));
-        Assert.Equal(new[] { "  companyName: aaaaaaaaaaa", "  productName: aaaaaaaaaaa", "  applicationIdentifier:", "    Android: com.ttt.ttt", "  bundleVersion: 1.0", "  AndroidBundleVersionCode: 1" }, File.ReadAllLines(settings));
+        Assert.Equal(new[] { "  companyName: aaaaaaaaaaa", "  productName: aaaaaaaaaaa", "  applicationIdentifier:", "    Android: com.ttt.ttt", "  scriptingBackend:", "    Android: 1", "  bundleVersion: 1.0", "  AndroidBundleVersionCode: 1" }, File.ReadAllLines(settings));
         Directory.Delete(dir, true);
     }
 }
