@@ -72,10 +72,10 @@ public static class AllManager
     public static int topScore = 0; //历史最高分
 
     /// <summary>
-    /// Day of the month only, so the daily reset runs whenever this differs from today's day
-    /// number.
+    /// Whole days counted from DateTime.MinValue, so the daily reset runs whenever this differs
+    /// from today's count.
     /// </summary>
-    public static int day; //现在是几号
+    public static int day; //今天是第几天
     /// <summary>
     /// Reset to 0 on a new day and incremented for each video unlock.
     /// </summary>

@@ -72,11 +72,11 @@ public class GoManager : MonoBehaviour
             print("Unity调用安卓异常：" + e.Message);
         }
 
-        // Compares only the day of the month, so the same date in a new month is not seen as a new
-        // day.
-        if(AllManager.day != System.DateTime.Now.Day)
+        // Counts whole days, so the same day of the month in a later month is a new day too.
+        int today = (System.DateTime.Now - System.DateTime.MinValue).Days;
+        if(AllManager.day != today)
         {
-            AllManager.day = System.DateTime.Now.Day;
+            AllManager.day = today;
             AllManager.capGetCount = 0;
             SaveJson();
             print("新的一天又开始了");

@@ -45,6 +45,8 @@ public abstract class GameTest : IDisposable
         Console.SetOut(console);
     }
 
+    protected static int Today => (DateTime.Now - DateTime.MinValue).Days;
+
     protected static string SaveFile => Path.Combine(Application.persistentDataPath, "Json.json");
 
     protected string Log => output.ToString();

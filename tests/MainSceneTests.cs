@@ -13,7 +13,7 @@ public class MainSceneTests : GameTest
         Open();
         Do("type " + Name + " Zed", "Canvas/StartPanel OnStartGameButton");
         Assert.Equal("Zed", Saved.save_playerName);
-        Assert.Equal(DateTime.Now.Day, Saved.save_day);
+        Assert.Equal(Today, Saved.save_day);
         Assert.Equal(16, Saved.save_capLockList.Count);
 
         Restart();
@@ -35,15 +35,15 @@ public class MainSceneTests : GameTest
     [Fact]
     public void ANewDayResetsTheUnlockCountAndSavesIt()
     {
-        WriteSave("Kim", DateTime.Now.Day, 3);
+        WriteSave("Kim", Today, 3);
         Open();
         Assert.Equal(3, AllManager.capGetCount);
 
-        WriteSave("Kim", DateTime.Now.Day % 28 + 1, 3);
+        WriteSave("Kim", Today - 1, 3);
         Open();
         Assert.Equal(0, AllManager.capGetCount);
         Assert.Equal(0, Saved.save_capGetCount);
-        Assert.Equal(DateTime.Now.Day, Saved.save_day);
+        Assert.Equal(Today, Saved.save_day);
     }
 
     [Fact]
@@ -60,7 +60,7 @@ public class MainSceneTests : GameTest
     [Fact]
     public void J2_StartScreenShowsTheSavedNameAndTopScore()
     {
-        WriteSave("Kim", DateTime.Now.Day, 0, 42);
+        WriteSave("Kim", Today, 0, 42);
         Open();
         Assert.Equal("Kim", At<InputField>(Name).text);
         Assert.Equal("42", TextAt("Canvas/StartPanel/TopScore"));
@@ -134,7 +134,7 @@ public class MainSceneTests : GameTest
     [Fact]
     public void TheStartButtonRefusesALockedHatAndALongNameAndDefaultsAnEmptyOne()
     {
-        WriteSave("Kim", DateTime.Now.Day, 0);
+        WriteSave("Kim", Today, 0);
         Open();
         string saved = File.ReadAllText(SaveFile);
         Do("toggle Canvas/StartPanel/Toggles/ColorToggle", "Canvas/StartPanel OnRightSelectColorButton", "Canvas/StartPanel OnStartGameButton");
