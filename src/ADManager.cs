@@ -115,7 +115,6 @@ public class ADManager : MonoBehaviour
         videoobj = this.transform.Find("Canvas").Find("ADTest").Find("videoTest").gameObject;
         entergameCenter = this.transform.Find("Canvas").Find("ADTest").Find("gameCenterDialog").gameObject;
 
-        int widthy = Screen.height;
         float bnerheight = banerobj.GetComponent<RectTransform>().rect.height;
         // Moves the banner test image so its bottom edge sits at the bottom of the screen.
         banerobj.transform.position = new Vector3( banerobj.transform.position.x,bnerheight / 2f, banerobj.transform.position.z);
@@ -182,12 +181,11 @@ public class ADManager : MonoBehaviour
         for (int i = 0; i < list.Count; i++) {
             
                 System.Action acb = list[i];
-                float time = times[list[i]];
             times[acb] = times[acb] - Time.unscaledDeltaTime;
-            if (times[list[i]] <= 0) {
+            if (times[acb] <= 0) {
                 // Removed before it runs, so the callback may queue itself again.
-                times.Remove(list[i]);
-                list[i].Invoke();
+                times.Remove(acb);
+                acb.Invoke();
             }
         }
     }
@@ -327,7 +325,7 @@ public class ADManager : MonoBehaviour
     /// <summary>
     /// 隐私政策
     /// </summary>
-    public void yizc()
+    public void yszc()
     {
         print("==yszc==");
 

@@ -90,7 +90,7 @@ public class Demo:MonoBehaviour
     }
     public void yszc()
     {
-        ADManager._instance.yizc();
+        ADManager._instance.yszc();
     }
 
     public void exitgame()
