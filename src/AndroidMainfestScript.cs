@@ -124,11 +124,10 @@ public class AndroidMainfestScript
     public void ReplaceValue(string fpath, string bjStr, string bfStr, string afStr, string rpconent)
     {
         MonoBehaviour.print(rpconent);
-        string realPath = fpath;
 
-        if (File.Exists(realPath))
+        if (File.Exists(fpath))
         {
-            string[] lines = File.ReadAllLines(realPath);
+            string[] lines = File.ReadAllLines(fpath);
             for (int i = 0; i < lines.Length; i++)
             {
                 if (lines[i].Contains(bjStr))
@@ -138,7 +137,7 @@ public class AndroidMainfestScript
                     lines[i] = replace(lines[i], bjStr, bfStr, afStr, rpconent);
                 }
             }
-            File.WriteAllLines(realPath, lines);
+            File.WriteAllLines(fpath, lines);
         }
     }
 
@@ -152,11 +151,10 @@ public class AndroidMainfestScript
     public void ReplaceValue1(string fpath, string bjStr, string fgf, string rpconent)
     {
         MonoBehaviour.print(rpconent);
-        string realPath = fpath;
         string lineb = string.Empty;
-        if (File.Exists(realPath))
+        if (File.Exists(fpath))
         {
-            string[] lines = File.ReadAllLines(realPath);
+            string[] lines = File.ReadAllLines(fpath);
             for (int i = 0; i < lines.Length; i++)
             {
                 if (lines[i].Contains(bjStr))
@@ -184,7 +182,7 @@ public class AndroidMainfestScript
                 // applicationIdentifier.
                 lineb = lines[i];
             }
-            File.WriteAllLines(realPath, lines);
+            File.WriteAllLines(fpath, lines);
         }
     }
 
