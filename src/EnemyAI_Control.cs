@@ -13,7 +13,7 @@ public class EnemyAI_Control : MonoBehaviour {
     public Transform head;
     [HideInInspector]
     public Transform canvas;
-    private Player_Control playeCs;
+    private Player_Control playerCs;
     [HideInInspector]
     public Transform childsStore;
     public Text takeCountLabel;
@@ -48,7 +48,7 @@ public class EnemyAI_Control : MonoBehaviour {
         // The integer upper bound is exclusive, so m is 1 to 8 and picks Soldier01 to Soldier08.
         int m = UnityEngine.Random.Range(1, 9);
         EnemyMaterial.mainTexture = Resources.Load<Texture>("Texture/Soldier0" + m);
-        playeCs = GameObject.Find("Player").GetComponent<Player_Control>();
+        playerCs = GameObject.Find("Player").GetComponent<Player_Control>();
         canvas = transform.Find("Canvas");
         atr = GetComponent<Animator>();
         atr.SetInteger("PedestrianAtr", 1);
@@ -64,7 +64,7 @@ public class EnemyAI_Control : MonoBehaviour {
     private void Update() {
         SetEndPositionMove();
         // The label is only turned toward the camera within 20 units of the player.
-        if (playeCs!=null&&Vector3.Distance(transform.position,playeCs.transform.position)<20f) {
+        if (playerCs!=null&&Vector3.Distance(transform.position,playerCs.transform.position)<20f) {
             canvas.LookAt(Camera_Manager._instance.transform);
         }
     }
@@ -147,7 +147,7 @@ public class EnemyAI_Control : MonoBehaviour {
 
     public void SetFollow(EnemyAI_Control enemyCs, Material eMaterial,CharacterType type,Transform lead) {
         // The previous lead is handed to Pedestrian_Control before its own SetFollow runs.
-        Transform OldLead = enemyCs.lead_Transform;
+        Transform oldLead = enemyCs.lead_Transform;
         // The follower goes on the layer right after its leader's.
         enemyCs.gameObject.layer = lead.gameObject.layer + 1;
         enemyCs.characterType = type;
@@ -172,7 +172,7 @@ public class EnemyAI_Control : MonoBehaviour {
         GoManager._instance.TakeCountSort();
         Pedestrian_Control pedestrian_Control = enemyCs.transform.GetComponent<Pedestrian_Control>();
         pedestrian_Control.enabled = true;
-        pedestrian_Control.lead_Transform = OldLead;
+        pedestrian_Control.lead_Transform = oldLead;
         pedestrian_Control.SetFollow(pedestrian_Control,eMaterial,type,lead);
         // From here Conclude ignores contacts and Update stops. Pedestrian_Control drives it as a
         // follower.

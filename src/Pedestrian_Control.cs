@@ -124,7 +124,7 @@ public class Pedestrian_Control : MonoBehaviour {
             Transform playerTransform = GameObject.Find("Player").transform;
             moveSpeed = 0;
             atr.SetInteger("PedestrianAtr", 1);
-            lead_Transform = playerTransform.transform;
+            lead_Transform = playerTransform;
             pedestrianMaterial.color = playerTransform.GetComponent<Player_Control>().playerMaterial.color;
             //设置头部状态
             Player_Control player_Control = GameObject.Find("Player").GetComponent<Player_Control>();
@@ -197,8 +197,8 @@ public class Pedestrian_Control : MonoBehaviour {
                         // GetComponent result here throws.
                         if (o.transform.GetComponent<Pedestrian_Control>().lead_Transform.GetComponent<EnemyAI_Control>().takeCount < lead_Transform.GetComponent<Player_Control>().takeCount)
                         {//父类玩家队伍最大
-                            Pedestrian_Control packing = o.transform.GetComponent<Pedestrian_Control>();
-                            packing.SetFollow(packing, this.pedestrianMaterial, characterType, lead_Transform);
+                            Pedestrian_Control other = o.transform.GetComponent<Pedestrian_Control>();
+                            other.SetFollow(other, this.pedestrianMaterial, characterType, lead_Transform);
                             GoManager._instance.CerateCharacterEffect(o.transform);
                             if (lead_Transform.tag.Equals("Player"))
                             {
@@ -255,18 +255,18 @@ public class Pedestrian_Control : MonoBehaviour {
                     // branch also covers equal counts. Lookup failures are logged, not thrown.
                     try
                     {
-                        Pedestrian_Control ocluCs = o.transform.GetComponent<Pedestrian_Control>();
-                        Pedestrian_Control personCs = transform.GetComponent<Pedestrian_Control>();
-                        if (ocluCs.lead_Transform.GetComponent<EnemyAI_Control>().takeCount < lead_Transform.GetComponent<EnemyAI_Control>().takeCount)
+                        Pedestrian_Control other = o.transform.GetComponent<Pedestrian_Control>();
+                        Pedestrian_Control selfControl = transform.GetComponent<Pedestrian_Control>();
+                        if (other.lead_Transform.GetComponent<EnemyAI_Control>().takeCount < lead_Transform.GetComponent<EnemyAI_Control>().takeCount)
                         {//父类AI队伍最大
-                            this.SetFollow(ocluCs, pedestrianMaterial, characterType, lead_Transform);
+                            this.SetFollow(other, pedestrianMaterial, characterType, lead_Transform);
                             GoManager._instance.CerateCharacterEffect(o.transform);
                             return;
 
                         }
                         else
                         {//碰撞某AI队伍最大
-                            this.SetFollow(personCs, ocluCs.pedestrianMaterial, ocluCs.characterType, ocluCs.lead_Transform);
+                            this.SetFollow(selfControl, other.pedestrianMaterial, other.characterType, other.lead_Transform);
                             GoManager._instance.CerateCharacterEffect(this.transform);
                             return;
                         }

@@ -61,7 +61,7 @@ public class Player_Control : MonoBehaviour {
 
     void Update() {
         Move();
-        PerspectiveBuliding();
+        PerspectiveBuilding();
     }
     //移动方法
     void Move() {
@@ -72,7 +72,7 @@ public class Player_Control : MonoBehaviour {
         }
     }
     //设置建筑物透视功能
-    void PerspectiveBuliding() {
+    void PerspectiveBuilding() {
 
         RaycastHit objRaycast;
 
@@ -135,14 +135,14 @@ public class Player_Control : MonoBehaviour {
                     {//当碰撞的目标为AI
                         AudioManager._instance.InfectMusic_Play();
                         AudioManager._instance.Shake();
-                        Pedestrian_Control packing = o.transform.GetComponent<Pedestrian_Control>();
-						if (packing.lead_Transform.GetComponent<EnemyAI_Control>() == null) {
+                        Pedestrian_Control pedestrian = o.transform.GetComponent<Pedestrian_Control>();
+						if (pedestrian.lead_Transform.GetComponent<EnemyAI_Control>() == null) {
 							return;
 						}
-                        EnemyAI_Control en = packing.lead_Transform.GetComponent<EnemyAI_Control>();         //碰撞路人的父类
+                        EnemyAI_Control en = pedestrian.lead_Transform.GetComponent<EnemyAI_Control>();         //碰撞路人的父类
                         if (en.takeCount < takeCount)
                         {//父类玩家势力大于碰撞路人势力
-                            packing.SetFollow(packing, this.playerMaterial, this.characterType, lead_Transform);
+                            pedestrian.SetFollow(pedestrian, this.playerMaterial, this.characterType, lead_Transform);
                             GoManager._instance.CerateCharacterEffect(o.transform);
                         }
                         else
@@ -240,7 +240,7 @@ public class Player_Control : MonoBehaviour {
     /// <summary>
     /// Starts play after a 0.6 s delay; moveSpeed is 0 until then.
     /// </summary>
-    public void PalyerStart() {
+    public void PlayerStart() {
         Invoke("PlayerPrepare",0.6f);
     }
 

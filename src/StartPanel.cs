@@ -107,7 +107,7 @@ public class StartPanel : MonoBehaviour {
         UIManager._instance.StartTimer();
        
         playerCs.nameLabel.text = AllManager.playerName + string.Empty;
-        player.GetComponent<Player_Control>().PalyerStart();
+        player.GetComponent<Player_Control>().PlayerStart();
         this.gameObject.SetActive(false);
         GoManager._instance.SaveJson();
 
@@ -121,7 +121,7 @@ public class StartPanel : MonoBehaviour {
         UIManager._instance.timer.SetActive(true);
 
         UIManager._instance.StartTimer();
-        player.GetComponent<Player_Control>().PalyerStart();
+        player.GetComponent<Player_Control>().PlayerStart();
         this.gameObject.SetActive(false);
 
     }
