@@ -412,10 +412,10 @@ public class GoManager : MonoBehaviour
     public void LoadJson()
     {
         //如果有则读取
-        string readeFile = Application.persistentDataPath + "/Json.json";
-        if (File.Exists(readeFile))
+        string readFile = Application.persistentDataPath + "/Json.json";
+        if (File.Exists(readFile))
         {
-            StreamReader sr = new StreamReader(readeFile);
+            StreamReader sr = new StreamReader(readFile);
             string jsonStr = sr.ReadToEnd();
             sr.Close();
 
